@@ -4272,7 +4272,7 @@ namespace UHFdevices
         /// <summary>
         /// Checks whether the last four characters of a string are its valid CRC
         /// </summary>
-        internal bool _checkCRC(string tocheck)
+        internal static bool _checkCRC(string tocheck)
         {
             // A string shorter than four characters cannot carry a CRC tail, so it is rejected
             // before Substring can throw.
