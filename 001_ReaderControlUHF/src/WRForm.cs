@@ -355,9 +355,10 @@ namespace ReaderControlUHF
             string dataToWrite = "";
             try
             {
-                // PC Length is always sent as the raw text in the box, whatever the hex checkbox
-                // says. Other areas are converted from text to hex only when hex notation is off.
-                if (this._WriteHexNotation || (this.comboBoxWriteMemoryType.Text.StartsWith("PC")))
+                // PC Length and NSI are always sent as the raw text in the box, whatever the hex
+                // checkbox says. Other areas are converted from text to hex only when hex notation
+                // is off.
+                if (this._WriteHexNotation || (this.comboBoxWriteMemoryType.Text.StartsWith("PC")) || (this.comboBoxWriteMemoryType.Text.StartsWith("Num")))
                     dataToWrite = textBox_WriteData.Text;
                 else
                 { // convert ascii to hex string for writing
@@ -368,9 +369,9 @@ namespace ReaderControlUHF
 
                 // Each block holds four hex digits (two bytes). The data is padded with '0' until
                 // its length is a multiple of four, e.g. "ABC" becomes "ABC0", and text "Hi"
-                // becomes "4869", which needs no padding. PC Length is left unpadded because it is
-                // sent as typed.
-                while ((dataToWrite.Length % 4 != 0) && (!this.comboBoxWriteMemoryType.Text.StartsWith("PC")))
+                // becomes "4869", which needs no padding. PC Length and NSI are left unpadded because
+                // they are sent as typed.
+                while ((dataToWrite.Length % 4 != 0) && (!this.comboBoxWriteMemoryType.Text.StartsWith("PC")) && (!this.comboBoxWriteMemoryType.Text.StartsWith("Num")))
                     dataToWrite += "0";	// pad to blocks
 
                 try

@@ -2589,13 +2589,13 @@ namespace UHFdevices
                                     switch (blockToWrite.ToUpper().Substring(0, 3))
                                     {
                                         case "PCL":
-                                            // PC length and NSI are stored as written, converted
-                                            // with a decimal parse. The EPC line that follows
-                                            // overwrites _EPC.
+                                            // PC length and NSI are stored as written: the PC
+                                            // length in decimal, NSI in hex. The EPC line that
+                                            // follows overwrites _EPC.
                                             tag._EPCLength = int.Parse(dataToWrite);
                                             break;
                                         case "NSI":
-                                            tag._NSI = int.Parse(dataToWrite);
+                                            tag._NSI = int.Parse(dataToWrite, System.Globalization.NumberStyles.HexNumber);
                                             break;
                                         case "ACP":
                                             tag._ACP = dataToWrite;
@@ -3580,11 +3580,11 @@ namespace UHFdevices
                                         // store values in tag because we are not going to receive any more information about the tag
                                         switch (_local_BLK.ToUpper().Substring(0, 3))
                                         {
-                                            case "PCL":
+                                            case "LEN":
                                                 tag._EPCLength = int.Parse(_local_DTW);
                                                 break;
                                             case "NSI":
-                                                tag._NSI = int.Parse(_local_DTW);
+                                                tag._NSI = int.Parse(_local_DTW, System.Globalization.NumberStyles.HexNumber);
                                                 break;
                                             case "ACP":
                                                 tag._ACP = _local_DTW;

@@ -153,11 +153,11 @@ namespace UHFdevices
             }
             set
             {
-                if (offset < 0 || offset > 4294967295 - _maskstring.Length * 4)
+                if (value < 0 || value > 4294967295 - _maskstring.Length * 4)
                 {
                     throw new InvalidOperationException("Offset given was too large");
                 }
-                _offset = (UInt32)offset;
+                _offset = (UInt32)value;
             }
         }
         internal static string _masktype = "EPC";
