@@ -428,6 +428,7 @@ namespace ReaderControlUHF
                 _Reader.ReadDataCompletedEvent += new EventHandler(this._Reader_ReadDataCompletedEvent);
                 _Reader.DataReadEvent += new EventHandler(this._Reader_DataReadEvent);
                 _Reader.DataReadInventoryCompletedEvent += new EventHandler(this._Reader_DataReadInventoryCompletedEvent);
+                _Reader.AsynchronousExceptionEvent += new AsyncExceptionEventHandler(this._Reader_AsynchronousExceptionEvent);
 
                 this.label1.BackColor = Color.Green;
                 this.label1.Text = _Reader.ToString().Substring(11)
