@@ -1129,12 +1129,12 @@ namespace UHFdevices
                 if (!local_mutex.WaitOne(0, false))
                 {
                     CancelContinuousWriteData();
-                }
-                // This gives the worker up to two seconds to send BRK, finish and release the port
-                // before the reset.
-                if (!local_mutex.WaitOne(2000, false))
-                {
-                    throw new InvalidOperationException("Close(): Reader is busy");
+                    // This gives the worker up to two seconds to send BRK, finish and release the
+                    // port before the reset.
+                    if (!local_mutex.WaitOne(2000, false))
+                    {
+                        throw new InvalidOperationException("Close(): Reader is busy");
+                    }
                 }
             }
             catch { }
@@ -1174,8 +1174,8 @@ namespace UHFdevices
                     if (!local_mutex.WaitOne(0, false))
                     {
                         CancelContinuousWriteData();
+                        local_mutex.WaitOne(2000, false);
                     }
-                    local_mutex.WaitOne(2000, false);
                     local_devicehandle.sendRequest("RST");
                     local_devicehandle.CloseConnection();
                 }
