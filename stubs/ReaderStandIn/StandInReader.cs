@@ -629,7 +629,7 @@ namespace ReaderStandIn
                     return "HBE 04";
                 }
             }
-            if (offset < 0 || count < 0 || (offset + count) * 4 > memory.Length || data.Length % 4 != 0)
+            if (offset < 0 || count < 0 || (offset + count) * 4 > memory.Length || (command == "WDT" && data.Length % 4 != 0))
             {
                 return "HBE 03";
             }
