@@ -1,6 +1,6 @@
 // Stand-in for the UHF RFID reader device (not the device itself): it speaks the readers' ASCII
-// command protocol on a loopback TCP port, as ../shared/PROTOCOL.md sets it out from the UHFdevices
-// library, and answers from its own state and the tags of a tag file.
+// command protocol as the UHFdevices library sends it, on a loopback TCP port, and answers from its
+// own state and the tags of a tag file.
 using System;
 using System.Collections.Generic;
 using System.IO;
