@@ -106,8 +106,9 @@ namespace UHFdevices
                 // swallowed, as is any other failure.
                 try { local_devicehandle.send("RST\r"); Thread.Sleep(200); local_devicehandle.sendRequest("RST"); Thread.Sleep(20); local_devicehandle.CloseConnection(); } catch { }
                 // The mutex is closed on failure so the name is freed and a later attempt can
-                // succeed. If it was never acquired, ReleaseMutex throws and Close is skipped.
-                try { local_mutex.ReleaseMutex(); local_mutex.Close(); } catch { }
+                // succeed. If it was never acquired, ReleaseMutex throws and Close still runs.
+                try { local_mutex.ReleaseMutex(); } catch { }
+                try { local_mutex.Close(); } catch { }
                 // Every setup failure surfaces as InvalidOperationException, with the cause kept
                 // as the inner exception.
                 throw new InvalidOperationException("DeskID_UHF(string, int, string): Reader object could not be created", egen);
@@ -194,7 +195,8 @@ namespace UHFdevices
                 // This is a best-effort reset and close. Every failure, including a null handle,
                 // is swallowed so the original error is the one reported.
                 try { local_devicehandle.send("RST\r"); Thread.Sleep(200); local_devicehandle.sendRequest("RST"); Thread.Sleep(20); local_devicehandle.CloseConnection(); } catch { }
-                try { local_mutex.ReleaseMutex(); local_mutex.Close(); } catch { }
+                try { local_mutex.ReleaseMutex(); } catch { }
+                try { local_mutex.Close(); } catch { }
                 throw new InvalidOperationException("DeskID_UHF(string, string): Reader object could not be created", egen);
             }
             finally
@@ -278,7 +280,8 @@ namespace UHFdevices
                 try { local_devicehandle.send("RST\r"); Thread.Sleep(200); local_devicehandle.sendRequest("RST"); Thread.Sleep(20); local_devicehandle.CloseConnection(); } catch { }
 
                 // Closing frees the name so the reader can be opened again later.
-                try { local_mutex.ReleaseMutex(); local_mutex.Close(); } catch { }
+                try { local_mutex.ReleaseMutex(); } catch { }
+                try { local_mutex.Close(); } catch { }
                 throw new InvalidOperationException("DeskID_UHF(USBDevice, string): Reader object could not be created", egen);
             }
             finally

@@ -97,8 +97,9 @@ namespace UHFdevices
                 // error is swallowed.
                 try { local_devicehandle.send("RST\r"); Thread.Sleep(200); local_devicehandle.sendRequest("RST"); Thread.Sleep(20); local_devicehandle.CloseConnection(); } catch { }
                 // Closing frees the mutex name for a later attempt. If ownership was never taken,
-                // the release throws and Close is skipped.
-                try { local_mutex.ReleaseMutex(); local_mutex.Close(); } catch { }
+                // the release throws and Close still runs.
+                try { local_mutex.ReleaseMutex(); } catch { }
+                try { local_mutex.Close(); } catch { }
                 throw new InvalidOperationException("DwarfG2(string, int, string): Reader object could not be created", egen);
             }
             finally
@@ -180,7 +181,8 @@ namespace UHFdevices
                 // Reset and close are best-effort; every error, including a null handle, is
                 // ignored.
                 try {local_devicehandle.send("RST\r"); Thread.Sleep(200); local_devicehandle.sendRequest("RST");Thread.Sleep(20); local_devicehandle.CloseConnection();} catch { }
-                try { local_mutex.ReleaseMutex(); local_mutex.Close(); } catch { }
+                try { local_mutex.ReleaseMutex(); } catch { }
+                try { local_mutex.Close(); } catch { }
                 throw new InvalidOperationException("DwarfG2(string, int, string): Reader object could not be created", egen);
             }
             finally
@@ -260,7 +262,8 @@ namespace UHFdevices
                 try { local_devicehandle.send("RST\r"); Thread.Sleep(200); local_devicehandle.sendRequest("RST"); Thread.Sleep(20); local_devicehandle.CloseConnection(); } catch { }
 
                 // Closing frees the name so the device can be reopened.
-                try { local_mutex.ReleaseMutex(); local_mutex.Close(); } catch { }
+                try { local_mutex.ReleaseMutex(); } catch { }
+                try { local_mutex.Close(); } catch { }
                 throw new InvalidOperationException("DwarfG2(string, int, string): Reader object could not be created", egen);
             }
             finally

@@ -92,8 +92,9 @@ namespace UHFdevices
                 // This is a best-effort reset sent twice, then close; a null handle or I/O error
                 // is ignored.
                 try { local_devicehandle.send("RST\r"); Thread.Sleep(200); local_devicehandle.sendRequest("RST"); Thread.Sleep(20); local_devicehandle.CloseConnection(); } catch { }
-                // Closing releases the name; a release without ownership throws and skips Close.
-                try { local_mutex.ReleaseMutex(); local_mutex.Close(); } catch { }
+                // Closing releases the name, also after a release without ownership throws.
+                try { local_mutex.ReleaseMutex(); } catch { }
+                try { local_mutex.Close(); } catch { }
                 throw new InvalidOperationException("DwarfG2_ISR(string, int, string): Reader object could not be created", egen);
             }
             finally
@@ -173,7 +174,8 @@ namespace UHFdevices
             {
                 // Best-effort reset and close; every error is swallowed.
                 try { local_devicehandle.send("RST\r"); Thread.Sleep(200); local_devicehandle.sendRequest("RST"); Thread.Sleep(20); local_devicehandle.CloseConnection(); } catch { }
-                try { local_mutex.ReleaseMutex(); local_mutex.Close(); } catch { }
+                try { local_mutex.ReleaseMutex(); } catch { }
+                try { local_mutex.Close(); } catch { }
                 throw new InvalidOperationException("DwarfG2_ISR(string, int, string): Reader object could not be created", egen);
             }
             finally
@@ -254,7 +256,8 @@ namespace UHFdevices
                 try { local_devicehandle.send("RST\r"); Thread.Sleep(200); local_devicehandle.sendRequest("RST"); Thread.Sleep(20); local_devicehandle.CloseConnection(); } catch { }
 
                 // Closing frees the name for a later attempt.
-                try { local_mutex.ReleaseMutex(); local_mutex.Close(); } catch { }
+                try { local_mutex.ReleaseMutex(); } catch { }
+                try { local_mutex.Close(); } catch { }
                 throw new InvalidOperationException("DwarfG2_ISR(string, int, string): Reader object could not be created", egen);
             }
             finally

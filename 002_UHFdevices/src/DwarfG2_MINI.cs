@@ -94,8 +94,9 @@ namespace UHFdevices
             {
                 // Best-effort reset and close; a null handle or I/O error is swallowed.
                 try { local_devicehandle.send("RST\r"); Thread.Sleep(200); local_devicehandle.sendRequest("RST"); Thread.Sleep(20); local_devicehandle.CloseConnection(); } catch { }
-                // Closing frees the name; a release without ownership throws and skips Close.
-                try { local_mutex.ReleaseMutex(); local_mutex.Close(); } catch { }
+                // Closing frees the name, also after a release without ownership throws.
+                try { local_mutex.ReleaseMutex(); } catch { }
+                try { local_mutex.Close(); } catch { }
                 throw new InvalidOperationException("DwarfG2_MINI(string, int, string): Reader object could not be created", egen);
             }
             finally
@@ -175,7 +176,8 @@ namespace UHFdevices
             {
                 // Best-effort reset and close; all errors are ignored.
                 try { local_devicehandle.send("RST\r"); Thread.Sleep(200); local_devicehandle.sendRequest("RST"); Thread.Sleep(20); local_devicehandle.CloseConnection(); } catch { }
-                try { local_mutex.ReleaseMutex(); local_mutex.Close(); } catch { }
+                try { local_mutex.ReleaseMutex(); } catch { }
+                try { local_mutex.Close(); } catch { }
                 throw new InvalidOperationException("DwarfG2_MINI(string, int, string): Reader object could not be created", egen);
             }
             finally
@@ -257,7 +259,8 @@ namespace UHFdevices
                 try { local_devicehandle.send("RST\r"); Thread.Sleep(200); local_devicehandle.sendRequest("RST"); Thread.Sleep(20); local_devicehandle.CloseConnection(); } catch { }
 
                 // Closing frees the name for reuse.
-                try { local_mutex.ReleaseMutex(); local_mutex.Close(); } catch { }
+                try { local_mutex.ReleaseMutex(); } catch { }
+                try { local_mutex.Close(); } catch { }
                 throw new InvalidOperationException("DwarfG2_MINI(string, int, string): Reader object could not be created", egen);
             }
             finally

@@ -103,9 +103,13 @@ namespace UHFdevices
                 catch { }
                 try
                 {
-                    // Releases and closes the mutex so the reader name is free for a later
-                    // attempt.
+                    // Releases the mutex and, below, closes it, even when it was never owned, so
+                    // the reader name is free for a later attempt.
                     local_mutex.ReleaseMutex();
+                }
+                catch { }
+                try
+                {
                     local_mutex.Close();
                 }
                 catch { }
@@ -191,6 +195,10 @@ namespace UHFdevices
                 try
                 {
                     local_mutex.ReleaseMutex();
+                }
+                catch { }
+                try
+                {
                     local_mutex.Close();
                 }
                 catch { }
@@ -274,6 +282,10 @@ namespace UHFdevices
                 try
                 {
                     local_mutex.ReleaseMutex();
+                }
+                catch { }
+                try
+                {
                     local_mutex.Close();
                 }
                 catch { }

@@ -86,8 +86,13 @@ namespace UHFdevices
                 catch { }
                 try
                 {
-                    // Frees the lock name so a later attempt can open the reader.
+                    // Releases ownership; closing below frees the lock name so a later attempt
+                    // can open the reader.
                     local_mutex.ReleaseMutex();
+                }
+                catch { }
+                try
+                {
                     local_mutex.Close();
                 }
                 catch { }
@@ -169,6 +174,10 @@ namespace UHFdevices
                 try
                 {
                     local_mutex.ReleaseMutex();
+                }
+                catch { }
+                try
+                {
                     local_mutex.Close();
                 }
                 catch { }
@@ -248,6 +257,10 @@ namespace UHFdevices
                 try
                 {
                     local_mutex.ReleaseMutex();
+                }
+                catch { }
+                try
+                {
                     local_mutex.Close();
                 }
                 catch { }

@@ -101,6 +101,9 @@ namespace ReaderControlUHF.Tests
             using (StandIn standIn = new StandIn())
             {
                 UHFReader first = Open("DWARFG2", standIn.Port);
+                // A second object for the same reader is refused, and holds nothing afterwards.
+                Exception e = Assert.Throws<InvalidOperationException>(() => Open("DWARFG2", standIn.Port));
+                Assert.Contains("Reader is already being used by other software", Messages(e));
                 first.Close();
                 Assert.Throws<ObjectDisposedException>(() => first.SetTagReporting(true));
                 using (UHFReader second = Open("DWARFG2", standIn.Port))
