@@ -160,9 +160,9 @@ namespace UHFdevices
                 _offset = (UInt32)value;
             }
         }
-        internal static string _masktype = "EPC";
-        internal static string _maskstring = "";
-        internal static UInt32 _offset = 0;
+        internal string _masktype = "EPC";
+        internal string _maskstring = "";
+        internal UInt32 _offset = 0;
     }
     /// <summary>
     /// Holds one tag read. Every string field starts empty rather than null.

@@ -411,12 +411,14 @@ namespace ReaderControlUHF.Tests
             using (UHFReader reader = Open("DWARFG2", standIn.Port))
             {
                 SelectionMask mask = new SelectionMask("TID", "1130", 0);
+                // Each mask keeps its own type, mask and offset.
+                SelectionMask off = new SelectionMask("OFF", "", 0);
                 mask.offset = 16;
                 Assert.Equal(16, mask.offset);
                 reader.SetMask(mask);
                 Assert.Equal(new List<string> { Tag1 }, reader.EPCRead(false));
                 Assert.Throws<InvalidOperationException>(() => mask.offset = -1);
-                reader.SetMask(new SelectionMask("OFF", "", 0));
+                reader.SetMask(off);
                 Assert.Equal(2, reader.EPCRead(false).Count);
             }
         }
