@@ -1448,9 +1448,8 @@ namespace UHFdevices
                         local_devicehandle.sendRequest((untilRead ? "CNR BAR " : "") + "RDT " + (local_CNT == 1 ? "SSL " : "") + "RES 0 2");
                         break;
                     default:
-                        // Here the block count is sent in decimal, while the offset is sent as two
-                        // hex digits.
-                        local_devicehandle.sendRequest((untilRead ? "CNR BAR " : "") + "RDT " + (local_CNT == 1 ? "SSL " : "") + stringMemoryBank + " " + offset.ToString("X2") + " " + numberBlocks);
+                        // Offset and block count are both sent as two hex digits.
+                        local_devicehandle.sendRequest((untilRead ? "CNR BAR " : "") + "RDT " + (local_CNT == 1 ? "SSL " : "") + stringMemoryBank + " " + offset.ToString("X2") + " " + numberBlocks.ToString("X2"));
                         break;
                 }
                 Answer ans = local_devicehandle.readAnswer();
@@ -3328,7 +3327,7 @@ namespace UHFdevices
                     case "LEN":
                     case "NSI":
                     case "EPC":
-                        local_devicehandle.sendRequest("CNR " + (_local_BAR ? "BAR " : "") + "RDT " + (local_CNT == 1 ? "SSL " : "") + "EPC 0 " + (_NBK == 0 ? "0" : (_OFS + _NBK + 2).ToString()));
+                        local_devicehandle.sendRequest("CNR " + (_local_BAR ? "BAR " : "") + "RDT " + (local_CNT == 1 ? "SSL " : "") + "EPC 0 " + (_local_NBK == 0 ? "0" : (_local_OFS + _local_NBK + 2).ToString("X2")));
                         break;
                     case "ACP":
                         local_devicehandle.sendRequest("CNR " + (_local_BAR ? "BAR " : "") + "RDT " + (local_CNT == 1 ? "SSL " : "") + "RES 2 2");
@@ -3337,7 +3336,7 @@ namespace UHFdevices
                         local_devicehandle.sendRequest("CNR " + (_local_BAR ? "BAR " : "") + "RDT " + (local_CNT == 1 ? "SSL " : "") + "RES 0 2");
                         break;
                     default:
-                        local_devicehandle.sendRequest("CNR " + (_local_BAR ? "BAR " : "") + "RDT " + (local_CNT == 1 ? "SSL " : "") + _local_BLK + " " + _OFS.ToString("X2") + " " + _NBK.ToString());
+                        local_devicehandle.sendRequest("CNR " + (_local_BAR ? "BAR " : "") + "RDT " + (local_CNT == 1 ? "SSL " : "") + _local_BLK + " " + _local_OFS.ToString("X2") + " " + _local_NBK.ToString("X2"));
                         break;
                 }
                 while (true)
