@@ -244,6 +244,8 @@ namespace ReaderControlUHF.Tests
                 Assert.Equal(new List<string> { "E28011302000A1B2C3D40001", "E2003412013EF000054A7C21" }, reader.ReadDataFromTag("TID", 0, 0, false));
                 Assert.Equal(new List<string> { "E2801130", "E2003412" }, reader.ReadDataFromTag("TID", 0, 2, true));
                 Assert.Equal(new List<string> { "00000000", "48656C6C" }, reader.ReadDataFromTag("USR", 0, 2, false));
+                // Word counts go out in hex: ten words are 40 digits.
+                Assert.Equal(40, reader.ReadDataFromTag("USR", 0, 10, false)[1].Length);
                 Assert.Equal(new List<string> { Tag1, Tag2 }, reader.ReadDataFromTag("EPC", 0, 6, false));
                 Assert.Equal(new List<string> { "00000000", "00000000" }, reader.ReadDataFromTag("ACP", 0, 2, false));
                 Assert.Equal(new List<string> { "00000000", "00000000" }, reader.ReadDataFromTag("KLP", 0, 2, false));
@@ -260,10 +262,10 @@ namespace ReaderControlUHF.Tests
                 // With break at read the continuous read ends by itself.
                 ManualResetEvent completed = new ManualResetEvent(false);
                 reader.ReadDataCompletedEvent += (sender, e) => completed.Set();
-                reader.ReadDataFromTag("USR", 0, 2, true, true);
+                reader.ReadDataFromTag("USR", 0, 10, true, true);
                 Assert.True(completed.WaitOne(5000));
                 reader.FetchNextTagRead();
-                Assert.Equal("48656C6C", reader.FetchNextTagRead().UserMemory);
+                Assert.Equal("48656C6C6F20574F524C44" + new string('0', 18), reader.FetchNextTagRead().UserMemory);
             }
         }
 
@@ -306,6 +308,12 @@ namespace ReaderControlUHF.Tests
                 reader.WriteDataOnTag("NSI", "0A5", 0, false, false);
                 Assert.Equal(0xA5, reader.FetchNextTagWritten().NSI);
                 Assert.Equal(new List<string> { "A5" }, reader.ReadDataFromTag("NSI", 0, 0, false));
+
+                ManualResetEvent completed = new ManualResetEvent(false);
+                reader.WriteDataCompletedEvent += (sender, e) => completed.Set();
+                reader.WriteDataOnTag("NSI", "0B6", 0, true, true);
+                Assert.True(completed.WaitOne(5000));
+                Assert.Equal(0xB6, reader.FetchNextTagWritten().NSI);
             }
         }
 
@@ -321,6 +329,13 @@ namespace ReaderControlUHF.Tests
                 Assert.True(completed.WaitOne(5000));
                 Assert.Equal(8, reader.FetchNextTagWritten().EPCLength);
                 Assert.Equal(Tag1 + "00000000", reader.EPCRead(false)[0]);
+
+                // A continuous read of the whole longer EPC: ten words with CRC and PC.
+                completed.Reset();
+                reader.ReadDataCompletedEvent += (sender, e) => completed.Set();
+                reader.ReadDataFromTag("EPC", 0, 8, true, true);
+                Assert.True(completed.WaitOne(5000));
+                Assert.Equal(Tag1 + "00000000", reader.FetchNextTagRead().EPC);
             }
         }
 
