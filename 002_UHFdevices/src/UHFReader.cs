@@ -1914,7 +1914,7 @@ namespace UHFdevices
                                 {
                                     // Tags are queued only when an EPC is available to identify
                                     // them. The event fires for every success regardless.
-                                    _LockedTagQueue.Enqueue(tag);
+                                    lock (_LockedTagQueue) { _LockedTagQueue.Enqueue(tag); }
                                 }
                                 if (this.TagBlockLockStateChangedEvent != null)
                                 {
@@ -2062,7 +2062,7 @@ namespace UHFdevices
                                 tag.RSSI = int.Parse(ans.answerstrings[i]);
                             }
                             // add split string to queue
-                            _ReadTagQueue.Enqueue(tag);
+                            lock (_ReadTagQueue) { _ReadTagQueue.Enqueue(tag); }
                             if (this.EPCReadEvent != null)
                             {
                                 this.EPCReadEvent(this, new EventArgs());
@@ -2296,7 +2296,7 @@ namespace UHFdevices
                                 tag.RSSI = int.Parse(ans.answerstrings[i]);
                             }
                             // add split string to queue
-                            _ReadTagQueue.Enqueue(tag);
+                            lock (_ReadTagQueue) { _ReadTagQueue.Enqueue(tag); }
                             if (this.DataReadEvent != null)
                             {
                                 this.DataReadEvent(this, new EventArgs());
@@ -2348,7 +2348,7 @@ namespace UHFdevices
             {
                 // Dequeue on an empty queue throws. This is rethrown as InvalidOperationException,
                 // so callers should count the read events or catch the exception.
-                return _ReadTagQueue.Dequeue();
+                lock (_ReadTagQueue) { return _ReadTagQueue.Dequeue(); }
             }
             catch (Exception e)
             {
@@ -2358,14 +2358,14 @@ namespace UHFdevices
 
         public void EmptyReadTagQueue()
         {
-            _ReadTagQueue.Clear();
+            lock (_ReadTagQueue) { _ReadTagQueue.Clear(); }
         }
 
         public RfidTag FetchNextTagLocked()
         {
             try
             {
-                return _LockedTagQueue.Dequeue();
+                lock (_LockedTagQueue) { return _LockedTagQueue.Dequeue(); }
             }
             catch (Exception e)
             {
@@ -2375,14 +2375,14 @@ namespace UHFdevices
 
         public void EmptyLockedTagQueue()
         {
-            _LockedTagQueue.Clear();
+            lock (_LockedTagQueue) { _LockedTagQueue.Clear(); }
         }
 
         public RfidTag FetchNextTagKilled()
         {
             try
             {
-                return _KilledTagQueue.Dequeue();
+                lock (_KilledTagQueue) { return _KilledTagQueue.Dequeue(); }
             }
             catch (Exception e)
             {
@@ -2392,14 +2392,14 @@ namespace UHFdevices
 
         public void EmptyKilledTagQueue()
         {
-            _KilledTagQueue.Clear();
+            lock (_KilledTagQueue) { _KilledTagQueue.Clear(); }
         }
 
         public RfidTag FetchNextTagWritten()
         {
             try
             {
-                return _WrittenTagQueue.Dequeue();
+                lock (_WrittenTagQueue) { return _WrittenTagQueue.Dequeue(); }
             }
             catch (Exception e)
             {
@@ -2409,7 +2409,7 @@ namespace UHFdevices
 
         public void EmptyWrittenTagQueue()
         {
-            _WrittenTagQueue.Clear();
+            lock (_WrittenTagQueue) { _WrittenTagQueue.Clear(); }
         }
 
         public void WriteDataOnTag(string blockToWrite, string dataToWrite, int offset, bool continuously, bool breakAtWrite)
@@ -2629,7 +2629,7 @@ namespace UHFdevices
                                 }
                                 if (_tagReporting)
                                 {
-                                    _WrittenTagQueue.Enqueue(tag);
+                                    lock (_WrittenTagQueue) { _WrittenTagQueue.Enqueue(tag); }
                                 }
                                 if (this.DataWrittenEvent != null)
                                 {
@@ -2812,7 +2812,7 @@ namespace UHFdevices
                                 if (_tagReporting)
                                 {
                                     // found tag - store tag answer & remove EPC length form EPC-STRING
-                                    _KilledTagQueue.Enqueue(tag);
+                                    lock (_KilledTagQueue) { _KilledTagQueue.Enqueue(tag); }
                                 }
                                 if (this.TagKilledEvent != null)
                                 {
@@ -2933,7 +2933,7 @@ namespace UHFdevices
                                 if (_tagReporting)
                                 {
                                     // found tag - store tag answer & remove EPC length form EPC-STRING
-                                    _KilledTagQueue.Enqueue(tag);
+                                    lock (_KilledTagQueue) { _KilledTagQueue.Enqueue(tag); }
                                 }
                                 if (this.TagKilledEvent != null)
                                 {
@@ -3075,7 +3075,7 @@ namespace UHFdevices
                                     }
                                     if (_tagReporting)
                                     {
-                                        _LockedTagQueue.Enqueue(tag);
+                                        lock (_LockedTagQueue) { _LockedTagQueue.Enqueue(tag); }
                                     }
                                     if (this.TagBlockLockStateChangedEvent != null)
                                     {
@@ -3247,7 +3247,7 @@ namespace UHFdevices
                                     tag._RSSI = int.Parse(ans.answerstrings[i]);
                                 }
                                 // add split string to queue
-                                _ReadTagQueue.Enqueue(tag);
+                                lock (_ReadTagQueue) { _ReadTagQueue.Enqueue(tag); }
                                 if (this.EPCReadEvent != null)
                                 {
                                     this.EPCReadEvent(this, new EventArgs());
@@ -3445,7 +3445,7 @@ namespace UHFdevices
                                     tag.RSSI = int.Parse(ans.answerstrings[i]);
                                 }
                                 // add split string to queue
-                                _ReadTagQueue.Enqueue(tag);
+                                lock (_ReadTagQueue) { _ReadTagQueue.Enqueue(tag); }
                                 if (this.DataReadEvent != null)
                                 {
                                     this.DataReadEvent(this, new EventArgs());
@@ -3619,7 +3619,7 @@ namespace UHFdevices
                                     }
                                     if (_tagReporting)
                                     {
-                                        _WrittenTagQueue.Enqueue(tag);
+                                        lock (_WrittenTagQueue) { _WrittenTagQueue.Enqueue(tag); }
                                     }
                                     if (this.DataWrittenEvent != null)
                                     {
@@ -3799,7 +3799,7 @@ namespace UHFdevices
                                     if (_tagReporting)
                                     {
                                         // found tag - store tag answer & remove EPC length form EPC-STRING
-                                        _KilledTagQueue.Enqueue(tag);
+                                        lock (_KilledTagQueue) { _KilledTagQueue.Enqueue(tag); }
                                     }
                                     if (this.TagKilledEvent != null)
                                     {
