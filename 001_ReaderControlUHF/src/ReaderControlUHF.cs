@@ -357,6 +357,8 @@ namespace ReaderControlUHF
                 this.bt_ScanOnce.Enabled = false;
                 this.bt_WriteRead.Enabled = false;
                 this.MuxChoiceCBx.Enabled = false;
+                // Back to no multiplexer, which also turns off the sweep and antenna controls.
+                this.MuxChoiceCBx.Text = "No Multiplexer";
                 this.label4.Visible = false;
                 this.label9.Visible = false;
                 this.label10.Visible = false;

@@ -95,11 +95,14 @@ namespace ReaderControlUHF.Tests
                 Assert.True(window.Get<Button>("bt_ScanRepeat").Enabled);
                 Assert.True(window.Get<MenuStrip>("menuStrip1").Items[2].Enabled);
                 Assert.True(window.Get<ComboBox>("MuxChoiceCBx").Enabled);
+                window.Get<ComboBox>("MuxChoiceCBx").SelectedItem = "4 Port Multiplexer";
 
                 Ui.Call(window.Form, "bt_connect_Click");
                 Assert.Equal("No Reader Connected", status.Text);
                 Assert.Null(ReaderControlUHF._Reader);
                 Assert.False(window.Get<Button>("bt_ScanOnce").Enabled);
+                Assert.False(window.Get<Button>("bt_MuxSweep").Enabled);
+                Assert.False(window.Get<RadioButton>("radioButton1").Enabled);
 
                 // The reader is free again.
                 window.Connect(standIn.Port);
