@@ -793,6 +793,9 @@ namespace ReaderControlUHF
                 this.radioButton15.Enabled = false;
                 this.radioButton16.Enabled = false;
             }
+
+            // The antenna count is clamped again to the new port count.
+            this.maskedTextBox1_TextChanged(this, e);
         }
  
         private void MemoryOnCB_CheckedChanged(object sender, EventArgs e)

@@ -213,6 +213,11 @@ namespace ReaderControlUHF.Tests
                 Assert.Equal("8", antennas.Text);
                 antennas.Text = "0";
                 Assert.Equal("1", antennas.Text);
+                // A smaller multiplexer cuts the antenna count down to its ports.
+                window.Get<ComboBox>("MuxChoiceCBx").SelectedItem = "16 Port Multiplexer";
+                antennas.Text = "12";
+                window.Get<ComboBox>("MuxChoiceCBx").SelectedItem = "4 Port Multiplexer";
+                Assert.Equal("4", antennas.Text);
                 window.Get<RadioButton>("radioButton3").Checked = true;
                 Assert.Equal(3, ReaderControlUHF._Reader.AntennaSelected());
             }
