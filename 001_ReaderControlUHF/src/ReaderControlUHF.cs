@@ -1308,29 +1308,32 @@ namespace ReaderControlUHF
 
         /// <summary>
         /// Writes the list as semicolon-separated lines with a header and a reader info footer;
-        /// write errors are ignored.
+        /// a write error closes the file and is shown.
         /// </summary>
         private void saveFileDialog1_FileOk(object sender, System.ComponentModel.CancelEventArgs e)
         {
             try
             {
-                StreamWriter sw = new StreamWriter(this.saveFileDialog1.FileName);
-
-                sw.WriteLine("Antenna Number; Tag ID; EPC; Read Count; Time last read");
-
-                for (int i = 0; i < this.Tag_Infos.Items.Count; i++)
+                using (StreamWriter sw = new StreamWriter(this.saveFileDialog1.FileName))
                 {
-                    sw.WriteLine(this.Tag_Infos.Items[i].SubItems[0].Text + ";" +
-                                this.Tag_Infos.Items[i].SubItems[1].Text + ";" +
-                                this.Tag_Infos.Items[i].SubItems[2].Text + ";" +
-                                this.Tag_Infos.Items[i].SubItems[3].Text + ";" +
-                                this.Tag_Infos.Items[i].SubItems[4].Text);
+                    sw.WriteLine("Antenna Number; Tag ID; EPC; Read Count; Time last read");
+
+                    for (int i = 0; i < this.Tag_Infos.Items.Count; i++)
+                    {
+                        sw.WriteLine(this.Tag_Infos.Items[i].SubItems[0].Text + ";" +
+                                    this.Tag_Infos.Items[i].SubItems[1].Text + ";" +
+                                    this.Tag_Infos.Items[i].SubItems[2].Text + ";" +
+                                    this.Tag_Infos.Items[i].SubItems[3].Text + ";" +
+                                    this.Tag_Infos.Items[i].SubItems[4].Text);
+                    }
+                    sw.WriteLine("Date:;" + DateTime.Now.Date.ToShortDateString() + "; Reader:;" + _Reader.GetSerialnumber() + "; HW Revision:;" + _Reader.GetHardwareversion() + "; Firmware Revision:;" + _Reader.GetFirmwareversion());
+                    sw.Close();
                 }
-                sw.WriteLine("Date:;" + DateTime.Now.Date.ToShortDateString() + "; Reader:;" + _Reader.GetSerialnumber() + "; HW Revision:;" + _Reader.GetHardwareversion() + "; Firmware Revision:;" + _Reader.GetFirmwareversion());
-                sw.Close();
             }
-            catch
-            { }
+            catch (Exception ex)
+            {
+                MessageBox.Show("Saving data failed: " + ex.Message);
+            }
             }
 
         private void fileLoggingToolStripMenuItem_Click(object sender, EventArgs e)

@@ -249,11 +249,17 @@ namespace ReaderControlUHF.Tests
             string file = Path.GetTempFileName();
             using (StandIn standIn = new StandIn())
             using (Window window = new Window())
+            using (Ui.Answering<Form> answering = new Ui.Answering<Form>())
             {
                 window.Connect(standIn.Port);
                 window.ScanOnce();
                 window.Get<SaveFileDialog>("saveFileDialog1").FileName = file;
                 Ui.Call(window.Form, "saveFileDialog1_FileOk", new CancelEventArgs());
+                Assert.Empty(answering.Messages);
+                // A file that can't be written is reported.
+                window.Get<SaveFileDialog>("saveFileDialog1").FileName = Path.Combine(file, "x.csv");
+                Ui.Call(window.Form, "saveFileDialog1_FileOk", new CancelEventArgs());
+                Assert.StartsWith("Saving data failed: ", answering.Messages.Single());
             }
             string[] lines = File.ReadAllLines(file);
             File.Delete(file);
