@@ -19,6 +19,8 @@ namespace ReaderControlUHF
         internal int _StartBlockWrite; 
         internal localRFIDTag _WRFormtag;
         internal bool _Readbutton;
+        // Set when the reader setup in the constructor fails; the form then closes once loaded.
+        internal bool _setupFailed;
         private delegate void MyCallback(object sender, EventArgs e);
 
         public WRForm()
@@ -88,18 +90,29 @@ namespace ReaderControlUHF
             catch
             {
                 MessageBox.Show("Setting up reader failed");
-                // Close is called from inside the constructor when reader setup fails.
-                Close();
+                // Closing waits for Load: a Close inside the constructor raises no FormClosing or
+                // FormClosed, so the reader handlers would stay attached.
+                _setupFailed = true;
             }
         }
 
  #region Events Reader_DataReadEvent
             /// <summary>
-            /// This re-enables Read once the reader reports the read is finished.
+            /// This re-enables Read once the reader reports the read is finished, on the GUI
+            /// thread.
             /// </summary>
             void _Reader_ReadDataCompletedEvent(object sender, EventArgs e)
         {
-            ReadData.Enabled = true;
+            if (ReadData.InvokeRequired)
+            {
+                MyCallback callback = new MyCallback(_Reader_ReadDataCompletedEvent);
+
+                this.Invoke(callback, new object[] { sender, e });   // invoke in GUI thread
+            }
+            else
+            {
+                ReadData.Enabled = true;
+            }
         }
 
         void _Reader_DataReadEvent(object sender, EventArgs e)
@@ -191,7 +204,10 @@ namespace ReaderControlUHF
 
         private void WRForm_Load(object sender, EventArgs e)
         {
-
+            if (_setupFailed)
+            {
+                Close();
+            }
         }
 
         private void Startblock_TextChanged(object sender, EventArgs e)

@@ -126,6 +126,28 @@ namespace ReaderControlUHF.Tests
         }
 
         [Fact]
+        public void ADialogWhoseSetupFailsClosesAndTheWindowListsAgain()
+        {
+            using (StandIn standIn = new StandIn())
+            using (Window window = new Window())
+            using (Ui.Answering<Form> answering = new Ui.Answering<Form>())
+            {
+                window.Connect(standIn.Port);
+                window.ScanOnce();
+                // An antenna that does not parse.
+                window.List.Items[0].SubItems[0].Text = "x";
+                window.List.Items[0].Selected = true;
+                Ui.Call(window.Form, "WRbutton_Click");
+                // Mono keeps a form closed during its Load among the open forms, disposed.
+                WRForm form = Ui.Open<WRForm>();
+                Assert.True(form == null || form.IsDisposed);
+                Assert.Equal(new[] { "Setting up reader failed" }, answering.Messages);
+                window.ScanOnce();
+                Assert.Contains("1 E2003412 " + LibraryTests.Tag2 + " 2", window.Rows);
+            }
+        }
+
+        [Fact]
         public void TheMaskKeepsTheDialogToItsTagUntilItCloses()
         {
             using (StandIn standIn = new StandIn())
