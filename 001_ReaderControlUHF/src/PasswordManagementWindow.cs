@@ -117,10 +117,10 @@ namespace ReaderControlUHF
             {
                 try
                 {
-                    // int.Parse with HexNumber accepts only hex digits (plus leading/trailing
-                    // white space) and throws on anything else, or when the value exceeds int's
-                    // range. An exception thrown here marks the text as invalid.
-                    int.Parse(textBoxAccessPassword.Text, NumberStyles.HexNumber);
+                    // int.Parse with AllowHexSpecifier accepts only hex digits and throws on
+                    // anything else, white space too, or when the value exceeds int's range. An
+                    // exception thrown here marks the text as invalid.
+                    int.Parse(textBoxAccessPassword.Text, NumberStyles.AllowHexSpecifier);
                 }
                 catch
                 {
@@ -161,8 +161,8 @@ namespace ReaderControlUHF
 
         private void comboBoxAccessSlot_SelectedIndexChanged(object sender, EventArgs e)
         {
-            // Load depends only on a slot being chosen, never on the text. Once enabled it stays
-            // on, because nothing shown here clears it.
+            // Load depends only on a slot being chosen, never on the text. Without a slot, Load
+            // and Save are off.
             if (comboBoxAccessSlot.SelectedIndex > -1)
             {
                 if (textBoxAccessPassword.Text.Length == 8)
@@ -175,6 +175,11 @@ namespace ReaderControlUHF
                 }
 
                 buttonLoadAccessPassword.Enabled = true;
+            }
+            else
+            {
+                buttonSaveAccessPassword.Enabled = false;
+                buttonLoadAccessPassword.Enabled = false;
             }
         }
 
@@ -230,7 +235,7 @@ namespace ReaderControlUHF
                 {
                     // Same check as for the access password: a parse failure means the newest
                     // character is rejected.
-                    int.Parse(textBoxKillPassword.Text, NumberStyles.HexNumber);
+                    int.Parse(textBoxKillPassword.Text, NumberStyles.AllowHexSpecifier);
                 }
                 catch
                 {
@@ -270,7 +275,7 @@ namespace ReaderControlUHF
         private void comboBoxKillSlot_SelectedIndexChanged(object sender, EventArgs e)
         {
             // Load depends only on the slot. Save still requires an eight-digit password in the
-            // text box.
+            // text box. Without a slot, both are off.
             if (comboBoxKillSlot.SelectedIndex > -1)
             {
                 if (textBoxKillPassword.Text.Length == 8)
@@ -283,6 +288,11 @@ namespace ReaderControlUHF
                 }
 
                 buttonLoadKillPassword.Enabled = true;
+            }
+            else
+            {
+                buttonSaveKillPassword.Enabled = false;
+                buttonLoadKillPassword.Enabled = false;
             }
         }
 
