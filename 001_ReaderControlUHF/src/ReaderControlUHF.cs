@@ -950,7 +950,9 @@ namespace ReaderControlUHF
                 if (_Reader != null)
                 {
                     _Reader.Dispose();
+                    _Reader = null;
                     }
+                this.menuStrip1.Items[2].Enabled = false;
                 this.bt_MuxSweep.Enabled = false;
                 this.MuxChoiceCBx.Text = "No Multiplexer";
                 this.maskedTextBox1.Text = this._activeAntenna.ToString("d2");
@@ -1074,6 +1076,7 @@ namespace ReaderControlUHF
                     this._wasrunning = false;
                     this._sweepActive = false;
                     this._myevent.Invoke(this, new EventArgs());
+                    break;
                     }
                 // E.g. with 4 antennas the order is 2, 3, 4, 1, 2, ...
                 if (this._activeAntenna < this._numberAntennas)
