@@ -1087,6 +1087,10 @@ namespace UHFdevices
                         throw new TimeoutException("ReaderDirectRead(): currently, no further answers available from reader");
                     }
                 }
+                catch (TimeoutException)
+                {
+                    throw;
+                }
                 catch (ObjectDisposedException oe)
                 {
                     // reader has been disposed - clean up port occupied flag
