@@ -73,11 +73,10 @@ namespace UHFdevices
 
                 // The model name is padded with spaces to 15 characters, so a longer name that
                 // merely starts with "DESKID_UHF" does not match. A reply shorter than 15
-                // characters makes the Substring in the message throw, and the catch below handles
-                // that too.
+                // characters is padded for the message.
                 if (readResult.StartsWith("DESKID_UHF     ") != true)
                 {
-                    throw new InvalidOperationException("Wrong reader type detected: " + readResult.Substring(0, 15));
+                    throw new InvalidOperationException("Wrong reader type detected: " + readResult.PadRight(15).Substring(0, 15));
                 }
 
                 // Characters 19-20 give the major version and 21-22 the minor. For example "0102"
@@ -173,7 +172,7 @@ namespace UHFdevices
                 // The name is padded to 15 characters so that only an exact model match passes.
                 if (readResult.StartsWith("DESKID_UHF     ") != true)
                 {
-                    throw new InvalidOperationException("Wrong reader type detected: " + readResult.Substring(0, 15));
+                    throw new InvalidOperationException("Wrong reader type detected: " + readResult.PadRight(15).Substring(0, 15));
                 }
 
                 // Characters 19-22 hold the version as two two-digit parts, so "0102" gives 1.02.
@@ -255,7 +254,7 @@ namespace UHFdevices
                 // The padded 15-character prefix requires an exact model name.
                 if (readResult.StartsWith("DESKID_UHF     ") != true)
                 {
-                    throw new InvalidOperationException("Wrong reader type detected: " + readResult.Substring(0, 15));
+                    throw new InvalidOperationException("Wrong reader type detected: " + readResult.PadRight(15).Substring(0, 15));
                 }
 
                 // Characters 19-22 hold the version, for example "0102" gives 1.02. A short or

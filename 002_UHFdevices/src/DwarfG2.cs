@@ -72,7 +72,7 @@ namespace UHFdevices
                 // "DWARFG2_MINI" are rejected here.
                 if (readResult.StartsWith("DWARFG2        ") != true)
                 {
-                    throw new InvalidOperationException("Wrong reader type detected: " + readResult.Substring(0, 15));
+                    throw new InvalidOperationException("Wrong reader type detected: " + readResult.PadRight(15).Substring(0, 15));
                 }
 
                 // Characters 19-20 give the major version and 21-22 the minor, so "0215" gives
@@ -159,7 +159,7 @@ namespace UHFdevices
                 // The 15-character padded prefix excludes the ISR and MINI variants.
                 if (readResult.StartsWith("DWARFG2        ") != true)
                 {
-                    throw new InvalidOperationException("Wrong reader type detected: " + readResult.Substring(0, 15));
+                    throw new InvalidOperationException("Wrong reader type detected: " + readResult.PadRight(15).Substring(0, 15));
                 }
 
                 // Characters 19-22 hold two two-digit version parts. A short reply throws into the
@@ -238,7 +238,7 @@ namespace UHFdevices
                 // The padded prefix demands an exact "DWARFG2" model name.
                 if (readResult.StartsWith("DWARFG2        ") != true)
                 {
-                    throw new InvalidOperationException("Wrong reader type detected: " + readResult.Substring(0, 15));
+                    throw new InvalidOperationException("Wrong reader type detected: " + readResult.PadRight(15).Substring(0, 15));
                 }
 
                 // The version comes from characters 19-22, for example "0215" gives 2.15; a short

@@ -69,7 +69,7 @@ namespace UHFdevices
                 // "DWARFG2_ISR" padded to 15 characters, so only this exact model passes.
                 if (readResult.StartsWith("DWARFG2_ISR    ") != true)
                 {
-                    throw new InvalidOperationException("Wrong reader type detected: " + readResult.Substring(0, 15));
+                    throw new InvalidOperationException("Wrong reader type detected: " + readResult.PadRight(15).Substring(0, 15));
                 }
 
                 // Characters 19-22 give the version, for example "0300" gives "03.00" and 3.0; a
@@ -153,7 +153,7 @@ namespace UHFdevices
                 // The exact padded model name is required.
                 if (readResult.StartsWith("DWARFG2_ISR    ") != true)
                 {
-                    throw new InvalidOperationException("Wrong reader type detected: " + readResult.Substring(0, 15));
+                    throw new InvalidOperationException("Wrong reader type detected: " + readResult.PadRight(15).Substring(0, 15));
                 }
 
                 // The version is read from characters 19-22; a short reply throws into the catch.
@@ -232,7 +232,7 @@ namespace UHFdevices
                 // The exact padded model name is required.
                 if (readResult.StartsWith("DWARFG2_ISR    ") != true)
                 {
-                    throw new InvalidOperationException("Wrong reader type detected: " + readResult.Substring(0, 15));
+                    throw new InvalidOperationException("Wrong reader type detected: " + readResult.PadRight(15).Substring(0, 15));
                 }
 
                 // Characters 19-22 hold the version; a short reply throws into the catch.

@@ -70,9 +70,8 @@ namespace UHFdevices
                 // prefix has one trailing space where the serial and USB paths require two.
                 if (!readResult.ToUpper().StartsWith("DWARFG2_MINI "))
                 {
-                    // A reply under 15 characters makes this Substring throw; the catch still
-                    // wraps it.
-                    throw new InvalidOperationException("Wrong reader type detected: " + readResult.Substring(0, 15));
+                    // A reply under 15 characters is padded for the message.
+                    throw new InvalidOperationException("Wrong reader type detected: " + readResult.PadRight(15).Substring(0, 15));
                 }
 
                 // Characters 16-17 give the major version and 18-19 the minor, so "0104" gives
@@ -155,7 +154,7 @@ namespace UHFdevices
                 // The reply is upper-cased before matching; the prefix ends in two spaces.
                 if (!readResult.ToUpper().StartsWith("DWARFG2_MINI  "))
                 {
-                    throw new InvalidOperationException("Wrong reader type detected: " + readResult.Substring(0,15));
+                    throw new InvalidOperationException("Wrong reader type detected: " + readResult.PadRight(15).Substring(0, 15));
                 }
 
                 // The version is in characters 16-19, for example "0104" gives 1.04; a short reply
@@ -234,7 +233,7 @@ namespace UHFdevices
                 // Upper-cased match on the model name followed by two spaces.
                 if (!readResult.ToUpper().StartsWith("DWARFG2_MINI  "))
                 {
-                    throw new InvalidOperationException("Wrong reader type detected: " + readResult.Substring(0,15));
+                    throw new InvalidOperationException("Wrong reader type detected: " + readResult.PadRight(15).Substring(0, 15));
                 }
 
                 // Characters 16-19 hold the version; a reply under 20 characters throws into the

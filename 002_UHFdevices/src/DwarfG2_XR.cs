@@ -70,7 +70,7 @@ namespace UHFdevices
                 // the same prefix is rejected.
                 if (!(firmware.StartsWith("DWARFG2_XR     ")))
                 {
-                    throw new InvalidOperationException("Wrong reader type detected: " + firmware.Substring(0, 15));
+                    throw new InvalidOperationException("Wrong reader type detected: " + firmware.PadRight(15).Substring(0, 15));
                 }
                 // Characters 19-20 hold the major version and 21-22 the minor version. For
                 // example, "01" and "05" give "01.05" and 1.05.
@@ -167,7 +167,7 @@ namespace UHFdevices
                 string firmware = local_devicehandle.read();
                 if (!(firmware.StartsWith("DWARFG2_XR     ")))
                 {
-                    throw new InvalidOperationException("Wrong reader type detected: " + firmware.Substring(0, 15));
+                    throw new InvalidOperationException("Wrong reader type detected: " + firmware.PadRight(15).Substring(0, 15));
                 }
                 // Same layout as the TCP reply: characters 19-22 hold the version digits, e.g.
                 // "0105" gives 1.05.
@@ -256,7 +256,7 @@ namespace UHFdevices
                 string firmware = local_devicehandle.read();
                 if (!(firmware.StartsWith("DWARFG2_XR     ")))
                 {
-                    throw new InvalidOperationException("Wrong reader type detected: " + firmware.Substring(0, 15));
+                    throw new InvalidOperationException("Wrong reader type detected: " + firmware.PadRight(15).Substring(0, 15));
                 }
                 // Characters 19-22 hold major and minor version digits, e.g. "0210" gives "02.10"
                 // and 2.10.

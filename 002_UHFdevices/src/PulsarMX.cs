@@ -58,7 +58,7 @@ namespace UHFdevices
                 // PULSAR_MX reply passes.
                 if (!(firmware.StartsWith("PULSAR_MX      ")))
                 {
-                    throw new InvalidOperationException("Wrong reader type detected: " + firmware.Substring(0, 15));
+                    throw new InvalidOperationException("Wrong reader type detected: " + firmware.PadRight(15).Substring(0, 15));
                 }
                 // Characters 19-22 hold the version digits, e.g. "0312" gives "03.12" and 3.12.
                 local_firmwareversion = firmware.Substring(19, 2) + "." + firmware.Substring(21, 2);
@@ -147,7 +147,7 @@ namespace UHFdevices
                 string firmware = local_devicehandle.read();
                 if (!(firmware.StartsWith("PULSAR_MX      ")))
                 {
-                    throw new InvalidOperationException("Wrong reader type detected: " + firmware.Substring(0, 15));
+                    throw new InvalidOperationException("Wrong reader type detected: " + firmware.PadRight(15).Substring(0, 15));
                 }
                 // Same version layout: "0105" at characters 19-22 gives 1.05.
                 local_firmwareversion = firmware.Substring(19, 2) + "." + firmware.Substring(21, 2);
@@ -231,7 +231,7 @@ namespace UHFdevices
                 string firmware = local_devicehandle.read();
                 if (!(firmware.StartsWith("PULSAR_MX      ")))
                 {
-                    throw new InvalidOperationException("Wrong reader type detected: " + firmware.Substring(0, 15));
+                    throw new InvalidOperationException("Wrong reader type detected: " + firmware.PadRight(15).Substring(0, 15));
                 }
                 // Major version at characters 19-20 and minor at 21-22, e.g. "02" and "40" give
                 // 2.40.
