@@ -183,9 +183,8 @@ namespace ReaderControlUHF
                 //do nothing;
             }
 
-            // Index 2 is "Reader Config" in the order the menu strip is filled; it stays disabled
-            // until a reader is connected.
-            this.menuStrip1.Items[2].Enabled = false;
+            // "Reader Config" stays disabled until a reader is connected.
+            this.readerConfigToolStripMenuItem.Enabled = false;
 
             this._lastLogged = DateTime.Now;
             this.label4 .Visible = false;
@@ -365,7 +364,7 @@ namespace ReaderControlUHF
                 this.label11.Visible = false;
                 this.label12.Visible = false;
                 this.label13.Visible = false;
-                this.menuStrip1.Items[2].Enabled = false;
+                this.readerConfigToolStripMenuItem.Enabled = false;
                 this.Tag_Infos.Items.Clear();
                 this.label1.BackColor = Color.IndianRed;
                 this.label1.Text = "No Reader Connected";
@@ -449,7 +448,7 @@ namespace ReaderControlUHF
                 this.label13.Visible = true;
                 this.bt_ScanRepeat.Enabled = true;
                 this.bt_ScanOnce.Enabled = true;
-                this.menuStrip1.Items[2].Enabled = true;
+                this.readerConfigToolStripMenuItem.Enabled = true;
                 // Without output pins there is no way to drive a multiplexer, so all multiplexer
                 // controls stay off. With pins, sweep and antennas remain off until a multiplexer
                 // is chosen.
@@ -549,7 +548,7 @@ namespace ReaderControlUHF
                 this.bt_ScanRepeat.Text = "Scan for Tags Continuously";
                 this.bt_ScanOnce.Enabled = true;
                 this.bt_ScanRepeat.Enabled = true;
-                this.menuStrip1.Items[2].Enabled = true;
+                this.readerConfigToolStripMenuItem.Enabled = true;
                 this._contActive = false;
                 if (this._Muxports > 1)
                 {
@@ -819,7 +818,7 @@ namespace ReaderControlUHF
             if (!this._contActive)
                 {
                 this.bt_ScanRepeat.Enabled = false;
-                this.menuStrip1.Items[2].Enabled = false;
+                this.readerConfigToolStripMenuItem.Enabled = false;
                 this.bt_connect.Enabled = false;
                 this.bt_ScanOnce.Enabled = false;
 
@@ -952,7 +951,7 @@ namespace ReaderControlUHF
                     _Reader.Dispose();
                     _Reader = null;
                     }
-                this.menuStrip1.Items[2].Enabled = false;
+                this.readerConfigToolStripMenuItem.Enabled = false;
                 this.bt_MuxSweep.Enabled = false;
                 this.MuxChoiceCBx.Text = "No Multiplexer";
                 this.maskedTextBox1.Text = this._activeAntenna.ToString("d2");
@@ -1090,7 +1089,7 @@ namespace ReaderControlUHF
                 this.Checkset(this, new EventArgs());
                 try
                 {
-                    _Reader.AntennaSelected((int)this._activeAntenna);
+                    _Reader.AntennaSelected(this._activeAntenna);
                     }
                 catch (Exception ex)
                 {
@@ -1203,7 +1202,7 @@ namespace ReaderControlUHF
                 }
                 try
                 {
-                    _Reader.AntennaSelected((int)this._activeAntenna); 
+                    _Reader.AntennaSelected(this._activeAntenna); 
                 }
                 catch (ObjectDisposedException)
                 {

@@ -93,7 +93,7 @@ namespace ReaderControlUHF.Tests
                 Assert.Equal("02.15", window.Get<Label>("label13").Text);
                 Assert.True(window.Get<Button>("bt_ScanOnce").Enabled);
                 Assert.True(window.Get<Button>("bt_ScanRepeat").Enabled);
-                Assert.True(window.Get<MenuStrip>("menuStrip1").Items[2].Enabled);
+                Assert.True(window.Get<ToolStripMenuItem>("readerConfigToolStripMenuItem").Enabled);
                 Assert.True(window.Get<ComboBox>("MuxChoiceCBx").Enabled);
                 window.Get<ComboBox>("MuxChoiceCBx").SelectedItem = "4 Port Multiplexer";
 
