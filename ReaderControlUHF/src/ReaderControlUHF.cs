@@ -19,8 +19,8 @@ namespace ReaderControlUHF
     {
 
         private delegate void MyCallback(object sender, EventArgs e);
-        private delegate void MyCallback_a(object sender, AsyncExceptionEventArgs e);
-        private event EventHandler _myevent;
+        private delegate void MyAsyncExceptionCallback(object sender, AsyncExceptionEventArgs e);
+        private event EventHandler _sweepEnded;
         
         internal static bool _ISR = false;
         internal static bool _haswarned = false;
@@ -62,7 +62,7 @@ namespace ReaderControlUHF
         private volatile bool _sweepActive = false;
         /// <summary>
         /// True while a sweep runs; when the sweep has stopped, the next read-completed event
-        /// clears it and raises _myevent once to re-enable the controls.
+        /// clears it and raises _sweepEnded once to re-enable the controls.
         /// </summary>
         private volatile bool _wasrunning = false;
         internal DateTime _lastLogged;
@@ -146,7 +146,7 @@ namespace ReaderControlUHF
                 Logo.Image = Image.FromFile("trust logo2012.gif", true);
             }
 
-            this._myevent += new EventHandler(ReaderControlUHF__myevent);            
+            this._sweepEnded += new EventHandler(ReaderControlUHF_SweepEnded);            
             this.lvwColumnSorter = new ColumnSorter_01();
             this.Tag_Infos.ListViewItemSorter = this.lvwColumnSorter;
 
@@ -225,11 +225,11 @@ namespace ReaderControlUHF
         /// Runs when a sweep ends; restores the scan, connect and sweep controls and reattaches the
         /// antenna radio buttons.
         /// </summary>
-        private void ReaderControlUHF__myevent(object sender, EventArgs e)
+        private void ReaderControlUHF_SweepEnded(object sender, EventArgs e)
         {
             if (this.bt_ScanOnce.InvokeRequired)
             {
-                MyCallback d = new MyCallback(this.ReaderControlUHF__myevent);
+                MyCallback d = new MyCallback(this.ReaderControlUHF_SweepEnded);
                 this.Invoke(d, new object[] { sender, e });
                 return;
             }
@@ -511,7 +511,7 @@ namespace ReaderControlUHF
         {
             if (this.label14.InvokeRequired)
             {
-                MyCallback_a d = new MyCallback_a(this._Reader_AsynchronousExceptionEvent);
+                MyAsyncExceptionCallback d = new MyAsyncExceptionCallback(this._Reader_AsynchronousExceptionEvent);
                 this.Invoke(d, new object[] { sender, e });
                 return;
             }
@@ -520,7 +520,7 @@ namespace ReaderControlUHF
 
         /// <summary>
         /// Raised when a read pass finishes. Outside a sweep it re-enables the scan controls; right
-        /// after a sweep ends it instead raises _myevent once.
+        /// after a sweep ends it instead raises _sweepEnded once.
         /// </summary>
         private void _Reader_ReadDataCompletedEvent(object sender, EventArgs e)
         {
@@ -561,7 +561,7 @@ namespace ReaderControlUHF
             if ((this._sweepActive == false) && (this._wasrunning == true))
                 {
                 this._wasrunning = false;
-                this._myevent.Invoke(this, new EventArgs());
+                this._sweepEnded.Invoke(this, new EventArgs());
                 }
 
             this._inouts--;
@@ -899,8 +899,8 @@ namespace ReaderControlUHF
 
             // Writes the box back only when the clamped value differs, so the TextChanged it
             // raises makes no further change.
-            if ((byte.TryParse(this.maskedTextBox1.Text, out byte val33)) &&
-                (val33 != this._numberAntennas))
+            if ((byte.TryParse(this.maskedTextBox1.Text, out byte shownNumber)) &&
+                (shownNumber != this._numberAntennas))
             {
                 this.maskedTextBox1.Text = this._numberAntennas.ToString("d");
                 }
@@ -1074,7 +1074,7 @@ namespace ReaderControlUHF
                     MessageBox.Show("War schon busy...");
                     this._wasrunning = false;
                     this._sweepActive = false;
-                    this._myevent.Invoke(this, new EventArgs());
+                    this._sweepEnded.Invoke(this, new EventArgs());
                     break;
                     }
                 // E.g. with 4 antennas the order is 2, 3, 4, 1, 2, ...
