@@ -202,7 +202,7 @@ namespace ReaderControlUHF
             this.checkBox_HexWrite.TabIndex = 10;
             this.checkBox_HexWrite.Text = "Hex Notation";
             this.checkBox_HexWrite.UseVisualStyleBackColor = true;
-            this.checkBox_HexWrite.CheckedChanged += new System.EventHandler(this.checkBox1_CheckedChanged);
+            this.checkBox_HexWrite.CheckedChanged += new System.EventHandler(this.checkBox_HexWrite_CheckedChanged);
             // 
             // comboBoxWriteMemoryType
             // 
@@ -292,7 +292,7 @@ namespace ReaderControlUHF
             this.labelLockSuccess.TabIndex = 13;
             this.labelLockSuccess.Text = "Success";
             this.labelLockSuccess.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
-            this.labelLockSuccess.Click += new System.EventHandler(this.label7_Click);
+            this.labelLockSuccess.Click += new System.EventHandler(this.labelLockSuccess_Click);
             // 
             // LockButton
             // 

@@ -286,16 +286,13 @@ namespace ReaderControlUHF
                     byteStr[i] = (byte)(Byte.Parse(textBoxDataRead.Text.Substring(i * 2, 1), System.Globalization.NumberStyles.HexNumber) * 16 +
                         Byte.Parse(textBoxDataRead.Text.Substring(i * 2 + 1, 1), System.Globalization.NumberStyles.HexNumber));
                 }
-                string strRead = System.Text.Encoding.UTF8.GetString(byteStr);
-                textBoxDataRead.Text = strRead;
+                textBoxDataRead.Text = System.Text.Encoding.UTF8.GetString(byteStr);
             }
         }
 
         private void ReadData_Click(object sender, EventArgs e)
         {
             ReadData.Enabled = false;
-            UHFdevices.RfidTag tagRead = new UHFdevices.RfidTag();
-            tagRead.TagId = _WRFormtag.TagID;
             textBoxDataRead.Text = ""; // clear read data box
 
             this._Readbutton = true;
@@ -365,9 +362,6 @@ namespace ReaderControlUHF
 
         private void WriteButton_Click(object sender, EventArgs e)
         {
-            UHFdevices.RfidTag tagWrite = new UHFdevices.RfidTag();
-            tagWrite.TagId = this._WRFormtag.TagID;
-
             string dataToWrite = "";
             try
             {
@@ -553,7 +547,7 @@ namespace ReaderControlUHF
             
         }
 
-        private void checkBox1_CheckedChanged(object sender, EventArgs e)
+        private void checkBox_HexWrite_CheckedChanged(object sender, EventArgs e)
         {
             if (checkBox_HexWrite.Checked)
             {
@@ -581,8 +575,7 @@ namespace ReaderControlUHF
                     byteStr[i] = (byte)(Byte.Parse(textBox_WriteData.Text.Substring(i * 2, 1), System.Globalization.NumberStyles.HexNumber) * 16 +
                         Byte.Parse(textBox_WriteData.Text.Substring(i * 2 + 1, 1), System.Globalization.NumberStyles.HexNumber));
                 }
-                string strRead = System.Text.Encoding.UTF8.GetString(byteStr);
-                textBox_WriteData.Text = strRead;
+                textBox_WriteData.Text = System.Text.Encoding.UTF8.GetString(byteStr);
             }
         }
 
@@ -720,7 +713,7 @@ namespace ReaderControlUHF
             }
         }
 
-        private void label7_Click(object sender, EventArgs e)
+        private void labelLockSuccess_Click(object sender, EventArgs e)
         {
 
         }
